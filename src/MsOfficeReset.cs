@@ -250,12 +250,12 @@ namespace MsOfficeReset
             {
                 if (_cmboApplication != null)
                 {
-                    _cmboApplication.TextChanged -= cmboApplication_TextChanged;
+                    _cmboApplication.SelectedIndexChanged -= cmboApplication_TextChanged;
                 }
                 _cmboApplication = value;
                 if (_cmboApplication != null)
                 {
-                    _cmboApplication.TextChanged += cmboApplication_TextChanged;
+                    _cmboApplication.SelectedIndexChanged += cmboApplication_TextChanged;
                 }
             }
         }
