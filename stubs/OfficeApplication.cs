@@ -18,7 +18,7 @@ namespace Office
             this.path = path;
             string[] lines = File.ReadAllLines(path);
             Version = lines[0];
-            foreach (string line in lines.Skip(1).Where(line => line.Trim() != string.Empty))
+            foreach (string line in lines.Skip(1))
             {
                 Bars.Add(new CommandBar(this, line.Split('\t')));
             }
