@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
@@ -396,11 +397,25 @@ namespace MsOfficeReset
         private void cmdReset_Click(object sender, EventArgs e)
         {
             lblStatus.Text = string.Empty;
-            if (Interaction.MsgBox("ツールバーをリセットしてもよろしいですか？", MsgBoxStyle.OkCancel | MsgBoxStyle.Critical | MsgBoxStyle.Question, Text) == MsgBoxResult.Cancel)
+            if (Interaction.MsgBox("ツールバーをリセットしてもよろしいですか？", MsgBoxStyle.OkCancel | MsgBoxStyle.Question, Text) == MsgBoxResult.Cancel)
             {
                 return;
             }
-            CommandBars commandbars = (CommandBars)NewLateBinding.LateGet((object)mOffice, (Type)null, "commandbars", (object[])new object[0], (string[])null, (Type[])null, (bool[])null);
+            CommandBars commandbars;
+            try
+            {
+                commandbars = (CommandBars)NewLateBinding.LateGet((object)mOffice, (Type)null, "commandbars", (object[])new object[0], (string[])null, (Type[])null, (bool[])null);
+            }
+            catch (Exception exception)
+            {
+                ProjectData.SetProjectError(exception);
+                lblDisplayVersion.Text = string.Empty;
+                cmdReset.Enabled = false;
+                cmdDelete.Enabled = false;
+                Interaction.MsgBox((object)(cmboApplication.Text + "が起動していません。"), MsgBoxStyle.Exclamation, Text);
+                ProjectData.ClearProjectError();
+                return;
+            }
             foreach (CommandBar commandBar in commandbars)
             {
                 try
@@ -424,12 +439,26 @@ namespace MsOfficeReset
         private void cmdDelete_Click(object sender, EventArgs e)
         {
             lblStatus.Text = string.Empty;
-            if (Interaction.MsgBox("ユーザ設定のツールバーを削除してもよろしいですか？", MsgBoxStyle.OkCancel | MsgBoxStyle.Critical | MsgBoxStyle.Question, Text) == MsgBoxResult.Cancel)
+            if (Interaction.MsgBox("ユーザ設定のツールバーを削除してもよろしいですか？", MsgBoxStyle.OkCancel | MsgBoxStyle.Question, Text) == MsgBoxResult.Cancel)
             {
                 return;
             }
-            CommandBars commandbars = (CommandBars)NewLateBinding.LateGet((object)mOffice, (Type)null, "commandbars", (object[])new object[0], (string[])null, (Type[])null, (bool[])null);
-            foreach (CommandBar commandBar in commandbars)
+            CommandBars commandbars;
+            try
+            {
+                commandbars = (CommandBars)NewLateBinding.LateGet((object)mOffice, (Type)null, "commandbars", (object[])new object[0], (string[])null, (Type[])null, (bool[])null);
+            }
+            catch (Exception exception)
+            {
+                ProjectData.SetProjectError(exception);
+                lblDisplayVersion.Text = string.Empty;
+                cmdReset.Enabled = false;
+                cmdDelete.Enabled = false;
+                Interaction.MsgBox((object)(cmboApplication.Text + "が起動していません。"), MsgBoxStyle.Exclamation, Text);
+                ProjectData.ClearProjectError();
+                return;
+            }
+            foreach (CommandBar commandBar in commandbars.Cast<CommandBar>().ToList())
             {
                 try
                 {

@@ -15,10 +15,9 @@ namespace Office
             this.bars = bars;
         }
 
-        // Enumerates a copy, so that a bar may be deleted inside the loop.
         public IEnumerator GetEnumerator()
         {
-            return bars.ToArray().GetEnumerator();
+            return bars.GetEnumerator();
         }
     }
 

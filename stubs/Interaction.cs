@@ -10,7 +10,6 @@ namespace Microsoft.VisualBasic
     public enum MsgBoxStyle
     {
         OkCancel = 1,
-        Critical = 16,
         Question = 32,
         Exclamation = 48
     }

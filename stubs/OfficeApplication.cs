@@ -4,6 +4,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 
 namespace Office
 {
@@ -26,7 +27,8 @@ namespace Office
 
         public string Version { get; }
 
-        public CommandBars CommandBars => new CommandBars(Bars);
+        // Throws, as a call on an application that has since closed does, once its file is gone.
+        public CommandBars CommandBars => File.Exists(path) ? new CommandBars(Bars) : throw new COMException("The application is no longer running.");
 
         internal void Save()
         {

@@ -123,6 +123,21 @@ namespace MsOfficeReset.Tests
         }
 
         [Fact]
+        public void ResetAndDeleteSayWhenTheApplicationHasClosedSinceLoad()
+        {
+            foreach (Button button in new[] { window.cmdReset, window.cmdDelete })
+            {
+                LoadWord("builtin\tStandard\tcustomized", "custom\tMine");
+                File.Delete(Word);
+                Answering(DialogResult.OK, button.PerformClick);
+                Assert.Equal("Wordが起動していません。", boxes.Last());
+                Assert.Equal(string.Empty, window.lblDisplayVersion.Text);
+                Assert.False(window.cmdReset.Enabled);
+                Assert.False(window.cmdDelete.Enabled);
+            }
+        }
+
+        [Fact]
         public void CancelChangesNothing()
         {
             LoadWord("builtin\tStandard\tcustomized", "custom\tMine");
