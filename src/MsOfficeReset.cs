@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Microsoft.VisualBasic;
@@ -361,10 +360,8 @@ namespace MsOfficeReset
 
         private void cmboApplication_TextChanged(object sender, EventArgs e)
         {
-            string text = cmboApplication.Text;
-            mstrApplicationName = text + ClassName;
-            object obj = null;
-            mOffice = obj;
+            mstrApplicationName = cmboApplication.Text + ClassName;
+            mOffice = null;
             cmdLoad.Enabled = true;
             lblDisplayVersion.Text = string.Empty;
             lblStatus.Text = string.Empty;
@@ -376,9 +373,8 @@ namespace MsOfficeReset
         {
             try
             {
-                object instance = RuntimeHelpers.GetObjectValue(Interaction.GetObject(null, mstrApplicationName));
-                mOffice = instance;
-                lblDisplayVersion.Text = Conversions.ToString(NewLateBinding.LateGet((object)mOffice, (Type)null, "version", (object[])new object[0], (string[])null, (Type[])null, (bool[])null));
+                mOffice = RuntimeHelpers.GetObjectValue(Interaction.GetObject(null, mstrApplicationName));
+                lblDisplayVersion.Text = Conversions.ToString(NewLateBinding.LateGet(mOffice, null, "version", new object[0], null, null, null));
                 cmdReset.Enabled = true;
                 cmdDelete.Enabled = true;
                 Interaction.Beep();
@@ -389,7 +385,7 @@ namespace MsOfficeReset
                 lblDisplayVersion.Text = string.Empty;
                 cmdReset.Enabled = false;
                 cmdDelete.Enabled = false;
-                Interaction.MsgBox((object)(cmboApplication.Text + "が起動していません。"), MsgBoxStyle.Exclamation, Text);
+                Interaction.MsgBox(cmboApplication.Text + "が起動していません。", MsgBoxStyle.Exclamation, Text);
                 ProjectData.ClearProjectError();
             }
         }
@@ -404,7 +400,7 @@ namespace MsOfficeReset
             CommandBars commandbars;
             try
             {
-                commandbars = (CommandBars)NewLateBinding.LateGet((object)mOffice, (Type)null, "commandbars", (object[])new object[0], (string[])null, (Type[])null, (bool[])null);
+                commandbars = (CommandBars)NewLateBinding.LateGet(mOffice, null, "commandbars", new object[0], null, null, null);
             }
             catch (Exception exception)
             {
@@ -412,7 +408,7 @@ namespace MsOfficeReset
                 lblDisplayVersion.Text = string.Empty;
                 cmdReset.Enabled = false;
                 cmdDelete.Enabled = false;
-                Interaction.MsgBox((object)(cmboApplication.Text + "が起動していません。"), MsgBoxStyle.Exclamation, Text);
+                Interaction.MsgBox(cmboApplication.Text + "が起動していません。", MsgBoxStyle.Exclamation, Text);
                 ProjectData.ClearProjectError();
                 return;
             }
@@ -446,7 +442,7 @@ namespace MsOfficeReset
             CommandBars commandbars;
             try
             {
-                commandbars = (CommandBars)NewLateBinding.LateGet((object)mOffice, (Type)null, "commandbars", (object[])new object[0], (string[])null, (Type[])null, (bool[])null);
+                commandbars = (CommandBars)NewLateBinding.LateGet(mOffice, null, "commandbars", new object[0], null, null, null);
             }
             catch (Exception exception)
             {
@@ -454,7 +450,7 @@ namespace MsOfficeReset
                 lblDisplayVersion.Text = string.Empty;
                 cmdReset.Enabled = false;
                 cmdDelete.Enabled = false;
-                Interaction.MsgBox((object)(cmboApplication.Text + "が起動していません。"), MsgBoxStyle.Exclamation, Text);
+                Interaction.MsgBox(cmboApplication.Text + "が起動していません。", MsgBoxStyle.Exclamation, Text);
                 ProjectData.ClearProjectError();
                 return;
             }
@@ -485,7 +481,6 @@ namespace MsOfficeReset
 
         private void MainWindow_Load(object sender, EventArgs e)
         {
-            Version version = Assembly.GetExecutingAssembly().GetName().Version;
             lblAppVersion.Text = "Version " + Application.ProductVersion;
             lblAppVersion.Font = new Font(Font.Name, Font.Size - 2f);
         }
