@@ -428,7 +428,7 @@ namespace MsOfficeReset
                     ProjectData.ClearProjectError();
                 }
             }
-            lblStatus.Text = "リセットしました";
+            lblStatus.Text = "リセット" + FinishMessage;
             Interaction.Beep();
         }
 
@@ -470,7 +470,7 @@ namespace MsOfficeReset
                     ProjectData.ClearProjectError();
                 }
             }
-            lblStatus.Text = "削除しました";
+            lblStatus.Text = "削除" + FinishMessage;
             Interaction.Beep();
         }
 
