@@ -4,7 +4,7 @@ using Microsoft.VisualBasic.CompilerServices;
 namespace MsOfficeReset
 {
     [StandardModule]
-    internal static class Oparation
+    internal static class Operation
     {
         public static void Main()
         {
