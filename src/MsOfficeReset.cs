@@ -250,12 +250,12 @@ namespace MsOfficeReset
             {
                 if (_cmboApplication != null)
                 {
-                    _cmboApplication.SelectedIndexChanged -= cmboApplication_TextChanged;
+                    _cmboApplication.SelectedIndexChanged -= cmboApplication_SelectedIndexChanged;
                 }
                 _cmboApplication = value;
                 if (_cmboApplication != null)
                 {
-                    _cmboApplication.SelectedIndexChanged += cmboApplication_TextChanged;
+                    _cmboApplication.SelectedIndexChanged += cmboApplication_SelectedIndexChanged;
                 }
             }
         }
@@ -358,7 +358,7 @@ namespace MsOfficeReset
             }
         }
 
-        private void cmboApplication_TextChanged(object sender, EventArgs e)
+        private void cmboApplication_SelectedIndexChanged(object sender, EventArgs e)
         {
             mstrApplicationName = cmboApplication.Text + ClassName;
             mOffice = null;
